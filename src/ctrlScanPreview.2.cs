@@ -13,8 +13,8 @@ namespace PELDEBEX.Client.Scan.Preview
     {
 
         #region Members 
-        ctrlImageViewer m_ctrlImageViewer;
-        ctrlPDFViewer m_ctrlPDFViewer;
+        CtrlImageViewer m_ctrlImageViewer;
+        CtrlPDFViewer m_ctrlPDFViewer;
         private System.ComponentModel.IContainer components = null;
         #endregion
 
@@ -35,8 +35,8 @@ namespace PELDEBEX.Client.Scan.Preview
             this.SuspendLayout();
             // The image viewer is created up front and always exists, which is why the non-PDF
             // branch uses it without a null check.
-            m_ctrlImageViewer = new ctrlImageViewer();
-            m_ctrlImageViewer.setFooterVisible(false);
+            m_ctrlImageViewer = new CtrlImageViewer();
+            m_ctrlImageViewer.SetFooterVisible(false);
             m_ctrlImageViewer.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Controls.Add(m_ctrlImageViewer);
             m_ctrlImageViewer.Visible = true;
@@ -76,7 +76,7 @@ namespace PELDEBEX.Client.Scan.Preview
                 // instance is ever added to Controls.
                 if (m_ctrlPDFViewer == null)
                 {
-                    m_ctrlPDFViewer = new ctrlPDFViewer();
+                    m_ctrlPDFViewer = new CtrlPDFViewer();
                     m_ctrlPDFViewer.Dock = System.Windows.Forms.DockStyle.Fill;
                     this.Controls.Add(m_ctrlPDFViewer);
                 }
@@ -90,7 +90,7 @@ namespace PELDEBEX.Client.Scan.Preview
             {
                 m_ctrlImageViewer.Visible = true;
                 if (m_ctrlPDFViewer != null) m_ctrlPDFViewer.Visible = false;
-                m_ctrlImageViewer.load(arg.BinaryFilePath);
+                m_ctrlImageViewer.OnLoad(arg.BinaryFilePath);
             }
             return null;
         }
@@ -105,7 +105,7 @@ namespace PELDEBEX.Client.Scan.Preview
             // to the PDF viewer. The sizes are cast to int, so values above int.MaxValue do not
             // keep their value.
             if (m_ctrlImageViewer != null && m_ctrlImageViewer.Visible)
-                m_ctrlImageViewer.loading((int)arg.TotalSize, (int)arg.CurrentSize);
+                m_ctrlImageViewer.Loading((int)arg.TotalSize, (int)arg.CurrentSize);
             else if (m_ctrlPDFViewer != null && m_ctrlPDFViewer.Visible)
                 m_ctrlPDFViewer.Loading((int)arg.TotalSize, (int)arg.CurrentSize);
             return null;
@@ -117,7 +117,7 @@ namespace PELDEBEX.Client.Scan.Preview
              EventArgs e)
         {
             if (m_ctrlImageViewer != null && m_ctrlImageViewer.Visible)
-                m_ctrlImageViewer.reset();
+                m_ctrlImageViewer.Reset();
             else if (m_ctrlPDFViewer != null && m_ctrlPDFViewer.Visible)
                 m_ctrlPDFViewer.Reset();
             return null;
@@ -132,7 +132,7 @@ namespace PELDEBEX.Client.Scan.Preview
             if (this.m_ctrlPDFViewer != null)
                 this.m_ctrlPDFViewer.Unload();
             if(this.m_ctrlImageViewer != null)
-                this.m_ctrlImageViewer.unload();
+                this.m_ctrlImageViewer.Unload();
             return null;
         }
         #endregion
