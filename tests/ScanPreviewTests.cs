@@ -124,11 +124,14 @@ namespace PELDEBEX.Client.Scan.Preview.Tests
                 Assert.Equal("|", Shown(pdf));
                 Assert.Equal("picture|scan.png|", Shown(image));
 
+                Show(module, Pdf("next.pdf"));
                 Show(module, Png("next.png"));
                 Loading(module, 10, 5);
                 Assert.Equal("picture|next.png|Loading 5 of 10", Shown(image));
+                Assert.Equal("next.pdf|", Shown(pdf));
                 Send(module, ActionTags.ResetScanPreview);
                 Assert.Equal("||", Shown(image));
+                Assert.Equal("next.pdf|", Shown(pdf));
             }
         }
 
