@@ -107,13 +107,13 @@ namespace PELDEBEX.Client.Scan.Preview
 
             // The image viewer is checked first, so if both were visible only it would receive
             // progress.
-            if (m_CtrlImageViewer != default(CtrlImageViewer) && m_CtrlImageViewer.Visible)
+            if (m_CtrlImageViewer != null && m_CtrlImageViewer.Visible)
             {
                 // The sizes are narrowed to int, which fixes the range the viewer receives for
                 // files beyond int range.
                 m_CtrlImageViewer.Loading((int)args.TotalSize, (int)args.CurrentSize);
             }
-            else if (m_CtrlPDFViewer != default(CtrlPDFViewer) && m_CtrlPDFViewer.Visible)
+            else if (m_CtrlPDFViewer != null && m_CtrlPDFViewer.Visible)
             {
                 m_CtrlPDFViewer.Loading((int)args.TotalSize, (int)args.CurrentSize);
             }
@@ -125,11 +125,11 @@ namespace PELDEBEX.Client.Scan.Preview
         {
             // Only the visible viewer is reset; a hidden viewer keeps its state until a file is
             // shown in it or it is unloaded.
-            if (m_CtrlImageViewer != default(CtrlImageViewer) && m_CtrlImageViewer.Visible)
+            if (m_CtrlImageViewer != null && m_CtrlImageViewer.Visible)
             {
                 m_CtrlImageViewer.Reset();
             }
-            else if (m_CtrlPDFViewer != default(CtrlPDFViewer) && m_CtrlPDFViewer.Visible)
+            else if (m_CtrlPDFViewer != null && m_CtrlPDFViewer.Visible)
             {
                 m_CtrlPDFViewer.Reset();
             }
