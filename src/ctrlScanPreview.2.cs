@@ -8,7 +8,7 @@ using System.IO;
 using PELDEBEX.Library.PDFViewer;
 namespace PELDEBEX.Client.Scan.Preview
 {
-    [ModuleAttribute("Scan.Preview.Modules.ctrlScanPreview", AllowMultipleInstances = true)]
+    [Module("Scan.Preview.Modules.ctrlScanPreview", AllowMultipleInstances = true)]
     public sealed class ctrlScanPreview : BaseUserControl
     {
 
@@ -20,7 +20,6 @@ namespace PELDEBEX.Client.Scan.Preview
 
         #region Constructors
         public ctrlScanPreview()
-            : base()
         {
             InitializeComponent();
 
@@ -47,16 +46,16 @@ namespace PELDEBEX.Client.Scan.Preview
         {
             AddSupportedAction(
                 "Scan.Preview.SupportedKeys.Load",
-                (ActionModuleHandler)this.OnLoad);
+                this.OnLoad);
             AddSupportedAction(
                 "Scan.Preview.SupportedKeys.Loading",
-                (ActionModuleHandler)this.OnLoading);
+                this.OnLoading);
             AddSupportedAction(
                 "Scan.Preview.SupportedKeys.Reset",
-                (ActionModuleHandler)this.OnReset);
+                this.OnReset);
             AddSupportedAction(
                 "Scan.Preview.SupportedKeys.Unload",
-                (ActionModuleHandler)this.OnUnload);
+                this.OnUnload);
         }
         #endregion PELDEBEX.Client.Framework.BaseUserControl
 
