@@ -31,8 +31,7 @@ namespace PELDEBEX.Client.Scan.Preview.Example
                 string line;
                 while ((line = Console.ReadLine()) != null)
                 {
-                    string text = line;
-                    form.Invoke((Action)(() => Send(module, text)));
+                    form.Invoke((Action)(() => Send(module, line)));
                 }
                 form.Invoke((Action)form.Close);
             }
